@@ -123,7 +123,7 @@ namespace Zenterex.Mobile.WhereAmI
             this.destinationLabel.Font = new System.Drawing.Font("Segoe Condensed", 12F, System.Drawing.FontStyle.Bold);
             this.destinationLabel.Location = new System.Drawing.Point(1, 31);
             this.destinationLabel.Name = "destinationLabel";
-            this.destinationLabel.Size = new System.Drawing.Size(237, 23);
+            this.destinationLabel.Size = new System.Drawing.Size(237, 31);
             this.destinationLabel.TextAlign = System.Drawing.ContentAlignment.TopCenter;
             // 
             // destinationETALabel

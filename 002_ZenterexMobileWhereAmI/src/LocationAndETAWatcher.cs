@@ -19,14 +19,14 @@ namespace Zenterex.Mobile.WhereAmI
         private Dictionary<Predicate<TimeSpan>, Action> actionsForTimeToDestinationChanges = new Dictionary<Predicate<TimeSpan>, Action>();
 
         /// <summary>
-        /// Disable runs before Enable so that handlers from an earlier call are not attached twice.
+        /// Disable runs first, on the earlier tracker, so that no handlers are left on it or attached twice.
         /// </summary>
         public void Initialize(IRouteTracker tracker)
         {
+            this.Disable();
             this.tracker = tracker;
             this.actionsForLocationGroupChanges.Clear();
             this.actionsForTimeToDestinationChanges.Clear();
-            this.Disable();
             this.Enable();
         }
 

@@ -35,6 +35,7 @@ namespace Zenterex.Mobile.WhereAmI
     {
         #region dll calls
 
+        [StructLayout(LayoutKind.Sequential)]
         private class RILCELLTOWERINFO
         {
             public uint cbSize;

@@ -86,7 +86,7 @@ namespace Zenterex.Mobile.WhereAmI
                 // A later call for the same user replaces the earlier condition. The match
                 // requires the sender address to contain the user and the text to be exactly
                 // equal.
-                userPredicateMap[user] = trigger =>
+                userPredicateMap[user] = trigger => trigger.InputMessageReceived != null &&
                     trigger.InputMessageReceived.From.Contains(localUser) && trigger.InputMessageReceived.Message == smsText;
             }
 
@@ -99,8 +99,8 @@ namespace Zenterex.Mobile.WhereAmI
         {
             foreach (string user in users)
             {
-                // Compares by reference. Nothing shown here builds a trigger with NewLocation set,
-                // so these conditions only see null from SMS triggers.
+                // Compares by reference with the location of each tracker location change; SMS
+                // triggers carry no location.
                 userPredicateMap[user] = trigger => location == trigger.NewLocation;
             }
         }
@@ -108,7 +108,19 @@ namespace Zenterex.Mobile.WhereAmI
         public IRouteTracker RouteTracker
         {
             get { return tracker; }
-            set { tracker = value; }
+            set
+            {
+                if (tracker != null)
+                    tracker.LocationChanged -= new EventHandler<LocationChangedEventArgs>(tracker_LocationChanged);
+                tracker = value;
+                if (tracker != null)
+                    tracker.LocationChanged += new EventHandler<LocationChangedEventArgs>(tracker_LocationChanged);
+            }
+        }
+
+        void tracker_LocationChanged(object sender, LocationChangedEventArgs e)
+        {
+            ProcessTrigger(new NotificationTrigger { NewLocation = e.Location });
         }
 
         void ProcessTrigger(NotificationTrigger trigger)

@@ -1,0 +1,221 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+using Zenterex.Mobile.WhereAmI;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Wami.Tests
+{
+    /// <summary>
+    /// Starts MainForm on a UI thread of its own, as Program.Main does, with the phone stand-in's
+    /// folder, the routes folder and the settings in fresh temporary folders.
+    /// </summary>
+    sealed class App : IDisposable
+    {
+        public static readonly string ConfigFolder = NewFolder();
+        public readonly string Phone = NewFolder();
+        public MainForm Main;
+        readonly Thread thread;
+
+        static App()
+        {
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", ConfigFolder);
+        }
+
+        public App(bool sampleRoute = true, string ownerName = "Jane")
+        {
+            File.Delete(Path.Combine(ConfigFolder, "wami", "wamisettings.xml"));
+            Environment.SetEnvironmentVariable("WAMI_PHONE", Phone);
+            File.WriteAllText(Path.Combine(Phone, "owner"), ownerName);
+            RouteManager.appDataDirectory = Path.Combine(Phone, "Routes");
+            Directory.CreateDirectory(RouteManager.appDataDirectory);
+            if (sampleRoute) File.Copy(SampleRoute, Path.Combine(RouteManager.appDataDirectory, "Route-HarbourLine.txt"));
+
+            var created = new ManualResetEvent(false);
+            thread = new Thread(() =>
+            {
+                Main = new MainForm();
+                created.Set();
+                Application.Run(Main);
+            });
+            thread.Start();
+            created.WaitOne();
+            WaitFor(() => Main.IsHandleCreated);
+        }
+
+        public static string SampleRoute
+        {
+            get { return Path.Combine(Path.GetDirectoryName(typeof(App).Assembly.Location), "Route-HarbourLine.txt"); }
+        }
+
+        public static string NewFolder()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "wami-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            return folder;
+        }
+
+        public void Write(string file, string text)
+        {
+            File.WriteAllText(Path.Combine(Phone, file), text);
+        }
+
+        public string Read(string file)
+        {
+            string path = Path.Combine(Phone, file);
+            return File.Exists(path) ? File.ReadAllText(path) : "";
+        }
+
+        /// <summary>
+        /// The file's text once it is the expected text, or as it is after the wait.
+        /// </summary>
+        public string ReadWhen(string file, string expected)
+        {
+            return WaitFor(() => Read(file) == expected ? expected : null) ?? Read(file);
+        }
+
+        /// <summary>
+        /// Runs on the UI thread and waits for the result.
+        /// </summary>
+        public T Ui<T>(Func<T> func)
+        {
+            for (int tries = 0; ; tries++)
+            {
+                try
+                {
+                    return (T)Main.Invoke(func);
+                }
+                catch (InvalidOperationException) when (tries < 50 && !Main.IsDisposed)
+                {
+                    // Mono briefly reports no window handle while a message box opens on another
+                    // thread.
+                    Thread.Sleep(100);
+                }
+            }
+        }
+
+        public static T WaitFor<T>(Func<T> probe, int seconds = 10)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            while (true)
+            {
+                T value = probe();
+                if (!Equals(value, default(T)) || DateTime.Now > end) return value;
+                Thread.Sleep(100);
+            }
+        }
+
+        /// <summary>
+        /// The open form of that type, waiting for it to show; null when none shows.
+        /// </summary>
+        public T Form<T>(Func<T, bool> where = null) where T : Form
+        {
+            return WaitFor(() => Ui(() => OpenForms().OfType<T>()
+                .FirstOrDefault(f => f.Visible && f.IsHandleCreated && (where == null || where(f)))));
+        }
+
+        /// <summary>
+        /// The open forms; a message box opened on another thread may change the list meanwhile.
+        /// </summary>
+        public static Form[] OpenForms()
+        {
+            while (true)
+            {
+                try
+                {
+                    return Application.OpenForms.Cast<Form>().ToArray();
+                }
+                catch (InvalidOperationException)
+                {
+                }
+            }
+        }
+
+        public Form MessageBox(string startingWith)
+        {
+            return Form<Form>(f => MessageText(f).StartsWith(startingWith));
+        }
+
+        public static string MessageText(Form form)
+        {
+            FieldInfo field = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+            return field == null ? "" : (string)field.GetValue(form) ?? "";
+        }
+
+        /// <summary>
+        /// Clicks a menu command as a user would: it runs later on the UI thread, so a dialog that
+        /// it opens does not hold the test.
+        /// </summary>
+        public void Click(Form form, params string[] path)
+        {
+            Menu menu = Ui(() => (Menu)form.Menu);
+            foreach (string text in path)
+                menu = Ui(() => menu.MenuItems.Cast<MenuItem>().First(m => m.Text == text));
+            Main.BeginInvoke(new Action(() => ((MenuItem)menu).PerformClick()));
+        }
+
+        /// <summary>
+        /// Clicks a control, such as a link label, later on the UI thread.
+        /// </summary>
+        public void ClickControl(Control control)
+        {
+            MethodInfo onClick = typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance);
+            Main.BeginInvoke(new Action(() => onClick.Invoke(control, new object[] { EventArgs.Empty })));
+        }
+
+        public void Close(Form form)
+        {
+            form.BeginInvoke(new Action(form.Close));
+        }
+
+        public T Control<T>(Form form, string name) where T : Control
+        {
+            return Ui(() => (T)form.Controls.Find(name, true).Single());
+        }
+
+        public string Text(Form form, string name)
+        {
+            return Ui(() => form.Controls.Find(name, true).Single().Text);
+        }
+
+        public void ChooseFirstRoute()
+        {
+            var routes = Control<ListView>(Form<RouteSelectorForm>(), "routesList");
+            WaitFor(() => Ui(() => routes.Items.Count > 0));
+            Ui(() => routes.Items[0].Selected = true);
+            Click(routes.FindForm(), "Ok");
+        }
+
+        public void LoadSampleRoute()
+        {
+            ChooseFirstRoute();
+            WaitFor(() => Text(Main, "routeNameLabel") == "ETA for Harbour Line");
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                foreach (Form form in Ui(() => OpenForms().Reverse().ToArray()))
+                    Close(form);
+            }
+            catch (InvalidOperationException)
+            {
+                // the window has closed already
+            }
+            thread.Join(10000);
+            // The real program ends here; these tests go on in the same process, so the closed
+            // window's notifier and sound handlers are let go.
+            var notifier = typeof(MainForm).GetField("locationChangeNotifier", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Main) as IDisposable;
+            if (notifier != null) notifier.Dispose();
+            CustomSoundPlayer.StopPlaying();
+            foreach (string name in new[] { "PlayingSound", "StoppedPlaying" })
+                typeof(CustomSoundPlayer).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        }
+    }
+}
