@@ -44,7 +44,7 @@ namespace Wami.Tests
                 Application.Run(Main);
             });
             thread.Start();
-            created.WaitOne();
+            Assert.True(created.WaitOne(30000), "the main window was not made");
             WaitFor(() => Main.IsHandleCreated);
         }
 
@@ -185,10 +185,11 @@ namespace Wami.Tests
 
         public void ChooseFirstRoute()
         {
-            var routes = Control<ListView>(Form<RouteSelectorForm>(), "routesList");
+            var picker = Form<RouteSelectorForm>();
+            var routes = Control<ListView>(picker, "routesList");
             WaitFor(() => Ui(() => routes.Items.Count > 0));
             Ui(() => routes.Items[0].Selected = true);
-            Click(routes.FindForm(), "Ok");
+            Click(picker, "Ok");
         }
 
         public void LoadSampleRoute()

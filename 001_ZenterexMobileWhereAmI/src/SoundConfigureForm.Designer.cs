@@ -58,7 +58,7 @@ namespace Zenterex.Mobile.WhereAmI
 			// 
 			// enableCheckBox
 			// 
-			this.enableCheckBox.Location = new System.Drawing.Point(0, 0);
+			this.enableCheckBox.Dock = System.Windows.Forms.DockStyle.Top;
 			this.enableCheckBox.Name = "enableCheckBox";
 			this.enableCheckBox.Size = new System.Drawing.Size(240, 30);
 			this.enableCheckBox.TabIndex = 0;
@@ -66,21 +66,21 @@ namespace Zenterex.Mobile.WhereAmI
 			// 
 			// soundFileLabel
 			// 
-			this.soundFileLabel.Location = new System.Drawing.Point(0, 33);
+			this.soundFileLabel.Dock = System.Windows.Forms.DockStyle.Top;
 			this.soundFileLabel.Name = "soundFileLabel";
 			this.soundFileLabel.Size = new System.Drawing.Size(240, 23);
 			this.soundFileLabel.Text = "Sound file:";
 			// 
 			// soundFileTextBox
 			// 
-			this.soundFileTextBox.Location = new System.Drawing.Point(0, 56);
+			this.soundFileTextBox.Dock = System.Windows.Forms.DockStyle.Top;
 			this.soundFileTextBox.Name = "soundFileTextBox";
 			this.soundFileTextBox.Size = new System.Drawing.Size(240, 30);
 			this.soundFileTextBox.TabIndex = 1;
 			// 
 			// locationGroupLabel
 			// 
-			this.locationGroupLabel.Location = new System.Drawing.Point(0, 92);
+			this.locationGroupLabel.Dock = System.Windows.Forms.DockStyle.Top;
 			this.locationGroupLabel.Name = "locationGroupLabel";
 			this.locationGroupLabel.Size = new System.Drawing.Size(240, 23);
 			this.locationGroupLabel.Text = "Sound at location group:";
@@ -88,24 +88,24 @@ namespace Zenterex.Mobile.WhereAmI
 			// locationGroupsComboBox
 			// 
 			this.locationGroupsComboBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-			this.locationGroupsComboBox.Location = new System.Drawing.Point(0, 115);
+			this.locationGroupsComboBox.Dock = System.Windows.Forms.DockStyle.Top;
 			this.locationGroupsComboBox.Name = "locationGroupsComboBox";
 			this.locationGroupsComboBox.Size = new System.Drawing.Size(240, 29);
 			this.locationGroupsComboBox.TabIndex = 2;
 			// 
 			// minutesLabel
 			// 
-			this.minutesLabel.Location = new System.Drawing.Point(0, 150);
+			this.minutesLabel.Dock = System.Windows.Forms.DockStyle.Top;
 			this.minutesLabel.Name = "minutesLabel";
-			this.minutesLabel.Size = new System.Drawing.Size(240, 23);
+			this.minutesLabel.Size = new System.Drawing.Size(240, 46);
 			this.minutesLabel.Text = "Minutes before arrival (0 for none):";
 			// 
 			// minutesUpDown
 			// 
-			this.minutesUpDown.Location = new System.Drawing.Point(0, 173);
+			this.minutesUpDown.Dock = System.Windows.Forms.DockStyle.Top;
 			this.minutesUpDown.Maximum = new decimal(new int[] { 1440, 0, 0, 0 });
 			this.minutesUpDown.Name = "minutesUpDown";
-			this.minutesUpDown.Size = new System.Drawing.Size(100, 30);
+			this.minutesUpDown.Size = new System.Drawing.Size(240, 30);
 			this.minutesUpDown.TabIndex = 3;
 			// 
 			// SoundConfigureForm
@@ -114,13 +114,13 @@ namespace Zenterex.Mobile.WhereAmI
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
 			this.AutoScroll = true;
 			this.ClientSize = new System.Drawing.Size(240, 266);
-			this.Controls.Add(this.enableCheckBox);
-			this.Controls.Add(this.soundFileLabel);
-			this.Controls.Add(this.soundFileTextBox);
-			this.Controls.Add(this.locationGroupLabel);
-			this.Controls.Add(this.locationGroupsComboBox);
-			this.Controls.Add(this.minutesLabel);
 			this.Controls.Add(this.minutesUpDown);
+			this.Controls.Add(this.minutesLabel);
+			this.Controls.Add(this.locationGroupsComboBox);
+			this.Controls.Add(this.locationGroupLabel);
+			this.Controls.Add(this.soundFileTextBox);
+			this.Controls.Add(this.soundFileLabel);
+			this.Controls.Add(this.enableCheckBox);
 			this.Menu = this.mainMenu1;
 			this.Name = "SoundConfigureForm";
 			this.Text = "Configure Alarm";
