@@ -27,11 +27,11 @@ namespace Wami.Tests
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", ConfigFolder);
         }
 
-        public App(bool sampleRoute = true, string ownerName = "Jane")
+        public App(bool sampleRoute = true)
         {
             File.Delete(Path.Combine(ConfigFolder, "wami", "wamisettings.xml"));
             Environment.SetEnvironmentVariable("WAMI_PHONE", Phone);
-            File.WriteAllText(Path.Combine(Phone, "owner"), ownerName);
+            File.WriteAllText(Path.Combine(Phone, "owner"), "Jane");
             RouteManager.appDataDirectory = Path.Combine(Phone, "Routes");
             Directory.CreateDirectory(RouteManager.appDataDirectory);
             if (sampleRoute) File.Copy(SampleRoute, Path.Combine(RouteManager.appDataDirectory, "Route-HarbourLine.txt"));
