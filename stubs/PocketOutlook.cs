@@ -110,15 +110,22 @@ namespace Microsoft.WindowsMobile.PocketOutlook.MessageInterception
     /// <summary>
     /// Looks in the inbox folder of the phone folder it was made in about once a second. Each file
     /// is one SMS, its first line the sender and the rest the text; every file is taken out of the
-    /// folder, and those that meet MessageCondition (or all, without one) raise MessageReceived.
+    /// folder, and those that meet MessageCondition (or all, without one) raise MessageReceived, on
+    /// the thread that made it when that thread has a SynchronizationContext, else on the timer's
+    /// thread. Files already in the folder when it is made are taken out unread, as on the phone an
+    /// SMS that came while nothing intercepted stays in the inbox.
     /// </summary>
     public class MessageInterceptor : IDisposable
     {
         readonly string inbox = Path.Combine(Phone.Folder, "inbox");
+        readonly SynchronizationContext context = SynchronizationContext.Current;
         Timer timer;
 
         public MessageInterceptor(InterceptionAction action)
         {
+            if (Directory.Exists(inbox))
+                foreach (string file in Directory.GetFiles(inbox))
+                    File.Delete(file);
             timer = new Timer(Poll, null, 1000, 1000);
         }
 
@@ -138,9 +145,14 @@ namespace Microsoft.WindowsMobile.PocketOutlook.MessageInterception
                     string[] lines = File.ReadAllText(file).Replace("\r", "").Split(new[] { '\n' }, 2);
                     File.Delete(file);
                     var message = new SmsMessage(new Recipient(lines[0].Trim()), lines.Length > 1 ? lines[1].TrimEnd('\n') : "");
-                    MessageCondition condition = MessageCondition;
-                    if ((condition == null || condition.Matches(message)) && MessageReceived != null)
-                        MessageReceived(this, new MessageInterceptorEventArgs(message));
+                    SendOrPostCallback raise = _ =>
+                    {
+                        MessageCondition condition = MessageCondition;
+                        if ((condition == null || condition.Matches(message)) && MessageReceived != null)
+                            MessageReceived(this, new MessageInterceptorEventArgs(message));
+                    };
+                    if (context != null) context.Post(raise, null);
+                    else raise(null);
                 }
             }
             finally

@@ -23,11 +23,13 @@ namespace Microsoft.WindowsMobile.Status
 
     /// <summary>
     /// Watches the cellbroadcast file of the phone folder it was made in, about once a second, and
-    /// raises Changed with the new text when the text changes.
+    /// raises Changed with the new text when the text changes, on the thread that made it when that
+    /// thread has a SynchronizationContext (a message loop), else on the timer's thread.
     /// </summary>
     public class SystemState : IDisposable
     {
         readonly string folder = Phone.Folder;
+        readonly SynchronizationContext context = SynchronizationContext.Current;
         string value;
         Timer timer;
 
@@ -59,7 +61,9 @@ namespace Microsoft.WindowsMobile.Status
                 string newValue = Phone.Read(folder, "cellbroadcast");
                 if (newValue == value) return;
                 value = newValue;
-                if (Changed != null) Changed(this, new ChangeEventArgs(newValue));
+                SendOrPostCallback raise = _ => { if (Changed != null) Changed(this, new ChangeEventArgs(newValue)); };
+                if (context != null) context.Post(raise, null);
+                else raise(null);
             }
             finally
             {
