@@ -12,7 +12,7 @@ using Zenterex.Mobile.WhereAmI;
 namespace Wami.Tests
 {
     /// <summary>
-    /// Starts MainForm on a UI thread of its own, as Program.Main does, with the phone stand-in's
+    /// Shows MainForm on the UI thread, as Program.Main runs it, with the phone stand-in's
     /// folder, the routes folder and the settings in fresh temporary folders.
     /// </summary>
     sealed class App : IDisposable
@@ -20,11 +20,32 @@ namespace Wami.Tests
         public static readonly string ConfigFolder = NewFolder();
         public readonly string Phone = NewFolder();
         public MainForm Main;
-        readonly Thread thread;
+        readonly ManualResetEvent closed = new ManualResetEvent(false);
+
+        /// <summary>
+        /// One UI thread with one message loop shows every test's window in turn, as the program
+        /// has one: Mono posts to the loop of the thread that made the first control.
+        /// </summary>
+        static readonly Control uiThread = StartUiThread();
 
         static App()
         {
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", ConfigFolder);
+        }
+
+        static Control StartUiThread()
+        {
+            Control control = null;
+            var made = new ManualResetEvent(false);
+            new Thread(() =>
+            {
+                control = new Control();
+                control.CreateControl();
+                made.Set();
+                Application.Run();
+            }) { IsBackground = true }.Start();
+            made.WaitOne();
+            return control;
         }
 
         public App(bool sampleRoute = true)
@@ -37,13 +58,13 @@ namespace Wami.Tests
             if (sampleRoute) File.Copy(SampleRoute, Path.Combine(RouteManager.appDataDirectory, "Route-HarbourLine.txt"));
 
             var created = new ManualResetEvent(false);
-            thread = new Thread(() =>
+            uiThread.BeginInvoke(new Action(() =>
             {
                 Main = new MainForm();
+                Main.FormClosed += delegate { closed.Set(); };
                 created.Set();
-                Application.Run(Main);
-            });
-            thread.Start();
+                Main.Show();
+            }));
             Assert.True(created.WaitOne(30000), "the main window was not made");
             WaitFor(() => Main.IsHandleCreated);
         }
@@ -200,16 +221,22 @@ namespace Wami.Tests
 
         public void Dispose()
         {
-            try
+            // A message box shown on another thread keeps the main window from closing while it is
+            // open, so the windows left are asked again until the main window has closed.
+            for (int tries = 0; tries < 100 && !closed.WaitOne(tries == 0 ? 0 : 100); tries++)
             {
-                foreach (Form form in Ui(() => OpenForms().Reverse().ToArray()))
-                    Close(form);
+                foreach (Form form in OpenForms().Reverse())
+                {
+                    try
+                    {
+                        Close(form);
+                    }
+                    catch (InvalidOperationException)
+                    {
+                        // the window has closed already
+                    }
+                }
             }
-            catch (InvalidOperationException)
-            {
-                // the window has closed already
-            }
-            thread.Join(10000);
             // The real program ends here; these tests go on in the same process, so the closed
             // window's notifier and sound handlers are let go.
             var notifier = typeof(MainForm).GetField("locationChangeNotifier", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Main) as IDisposable;

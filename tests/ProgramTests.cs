@@ -54,8 +54,8 @@ namespace Wami.Tests
         {
             using (var app = new App())
             {
-                app.Write("cellbroadcast", "Harbour East");
                 app.Write("celltower", "1002 10");
+                app.Write("cellbroadcast", "Harbour East");
                 app.LoadSampleRoute();
                 Assert.Equal("Harbour", App.WaitFor(() => app.Text(app.Main, "locationGroupLabel") == "Harbour" ? "Harbour" : null));
                 Assert.Equal("Harbour East", app.Text(app.Main, "locationLabel"));
@@ -70,15 +70,15 @@ namespace Wami.Tests
                 Assert.EndsWith("(12m)", app.Text(app.Main, "locationGroupETALabel"));
 
                 // A place the route does not know shows grey, with the last known one beside it.
-                app.Write("cellbroadcast", "Siding 4");
                 app.Write("celltower", "9999 99");
+                app.Write("cellbroadcast", "Siding 4");
                 App.WaitFor(() => app.Text(app.Main, "locationLabel") == "Siding 4");
                 Assert.Equal(System.Drawing.Color.Gray, app.Ui(() => app.Control<Label>(app.Main, "locationLabel").ForeColor));
                 Assert.Equal("Harbour (Harbour East)", app.Text(app.Main, "lastKnownLocationLabel"));
 
                 // Past the last group before the destination, the selector hides.
-                app.Write("cellbroadcast", "Oakfield Park");
                 app.Write("celltower", "3002 30");
+                app.Write("cellbroadcast", "Oakfield Park");
                 App.WaitFor(() => app.Text(app.Main, "locationGroupLabel") == "Oakfield");
                 Assert.Equal("30m", app.Text(app.Main, "destinationTimeSpanLabel"));
                 Assert.False(app.Ui(() => groups.Visible));
@@ -91,8 +91,8 @@ namespace Wami.Tests
             using (var app = new App())
             {
                 app.Write("contacts", "Bob;+15550001\nNo Mobile;\nAnn;+15550002\n");
-                app.Write("cellbroadcast", "Harbour East");
                 app.Write("celltower", "1002 10");
+                app.Write("cellbroadcast", "Harbour East");
                 app.LoadSampleRoute();
 
                 app.Click(app.Main, "Options", "Configure Auto SMS");
@@ -145,8 +145,8 @@ namespace Wami.Tests
                 app.Click(app.Main, "Options", "Configure Alarm");
                 app.Close(app.MessageBox("Configuring Play Sound requires a valid route. Please select a route first."));
 
-                app.Write("cellbroadcast", "Harbour East");
                 app.Write("celltower", "1002 10");
+                app.Write("cellbroadcast", "Harbour East");
                 app.Click(app.Main, "Options", "Select Route");
                 app.LoadSampleRoute();
                 string soundFile = System.IO.Path.Combine(app.Phone, "alarm.wav");
@@ -168,16 +168,16 @@ namespace Wami.Tests
                 Assert.Equal(new object[] { true, soundFile, "Millbrook", System.TimeSpan.FromMinutes(40) },
                     new object[] { saved.PlaySoundsOnEvents, saved.SoundFilePath, saved.SoundPlayLocationGroupName, saved.TimeSpanToDestination });
 
-                app.Write("cellbroadcast", "Millbrook");
                 app.Write("celltower", "2001 20");
+                app.Write("cellbroadcast", "Millbrook");
                 app.Click(app.Form<SoundPlayForm>(), "Stop");
                 string once = "play " + soundFile + "\nstop\n";
                 Assert.Equal(once, app.ReadWhen("sound", once));
                 App.WaitFor(() => app.Ui(() => !App.OpenForms().OfType<SoundPlayForm>().Any()));
 
                 // 35 minutes before arrival; closing the form stops the sound too.
-                app.Write("cellbroadcast", "Oakfield Junction");
                 app.Write("celltower", "3001 30");
+                app.Write("cellbroadcast", "Oakfield Junction");
                 app.Close(app.Form<SoundPlayForm>());
                 Assert.Equal(once + once, app.ReadWhen("sound", once + once));
                 Assert.Null(app.Ui(() => App.OpenForms().OfType<SoundPlayForm>().FirstOrDefault()));
@@ -189,12 +189,12 @@ namespace Wami.Tests
         {
             using (var app = new App())
             {
-                app.Write("cellbroadcast", "Harbour East");
                 app.Write("celltower", "1002 10");
+                app.Write("cellbroadcast", "Harbour East");
                 new Settings { PlaySoundsOnEvents = true, SoundFilePath = "/no/such/alarm.wav", SoundPlayLocationGroupName = "Millbrook" }.Save();
                 app.LoadSampleRoute();
-                app.Write("cellbroadcast", "Millbrook");
                 app.Write("celltower", "2001 20");
+                app.Write("cellbroadcast", "Millbrook");
                 app.Close(app.Form<Form>(f => f.Text == "Could not play sound"));
                 Assert.Equal("", app.Read("sound"));
             }
