@@ -24,7 +24,8 @@ namespace Wami.Tests
 
         /// <summary>
         /// One UI thread with one message loop shows every test's window in turn, as the program
-        /// has one: Mono posts to the loop of the thread that made the first control.
+        /// has one: Mono posts to the loop of the thread that made the first control. The tests
+        /// reach that thread through this control, which keeps its handle while windows come and go.
         /// </summary>
         static readonly Control uiThread = StartUiThread();
 
@@ -105,19 +106,7 @@ namespace Wami.Tests
         /// </summary>
         public T Ui<T>(Func<T> func)
         {
-            for (int tries = 0; ; tries++)
-            {
-                try
-                {
-                    return (T)Main.Invoke(func);
-                }
-                catch (InvalidOperationException) when (tries < 50 && !Main.IsDisposed)
-                {
-                    // Mono briefly reports no window handle while a message box opens on another
-                    // thread.
-                    Thread.Sleep(100);
-                }
-            }
+            return (T)uiThread.Invoke(func);
         }
 
         public static T WaitFor<T>(Func<T> probe, int seconds = 10)
@@ -177,7 +166,7 @@ namespace Wami.Tests
             Menu menu = Ui(() => (Menu)form.Menu);
             foreach (string text in path)
                 menu = Ui(() => menu.MenuItems.Cast<MenuItem>().First(m => m.Text == text));
-            Main.BeginInvoke(new Action(() => ((MenuItem)menu).PerformClick()));
+            uiThread.BeginInvoke(new Action(() => ((MenuItem)menu).PerformClick()));
         }
 
         /// <summary>
@@ -186,7 +175,7 @@ namespace Wami.Tests
         public void ClickControl(Control control)
         {
             MethodInfo onClick = typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance);
-            Main.BeginInvoke(new Action(() => onClick.Invoke(control, new object[] { EventArgs.Empty })));
+            uiThread.BeginInvoke(new Action(() => onClick.Invoke(control, new object[] { EventArgs.Empty })));
         }
 
         public void Close(Form form)
@@ -222,8 +211,9 @@ namespace Wami.Tests
         public void Dispose()
         {
             // A message box shown on another thread keeps the main window from closing while it is
-            // open, so the windows left are asked again until the main window has closed.
-            for (int tries = 0; tries < 100 && !closed.WaitOne(tries == 0 ? 0 : 100); tries++)
+            // open, so the windows left are asked again until all of them have closed; the next
+            // test starts only then.
+            for (int tries = 0; tries < 100 && !(closed.WaitOne(0) && OpenForms().Length == 0); tries++)
             {
                 foreach (Form form in OpenForms().Reverse())
                 {
@@ -236,6 +226,7 @@ namespace Wami.Tests
                         // the window has closed already
                     }
                 }
+                Thread.Sleep(100);
             }
             // The real program ends here; these tests go on in the same process, so the closed
             // window's notifier and sound handlers are let go.
