@@ -27,7 +27,7 @@ namespace Wami.Tests
         /// has one: Mono posts to the loop of the thread that made the first control. The tests
         /// reach that thread through this control, which keeps its handle while windows come and go.
         /// </summary>
-        static readonly Control uiThread = StartUiThread();
+        static Control uiThread;
 
         static App()
         {
@@ -43,7 +43,20 @@ namespace Wami.Tests
                 control = new Control();
                 control.CreateControl();
                 made.Set();
-                Application.Run();
+                while (true)
+                {
+                    try
+                    {
+                        Application.Run();
+                    }
+                    catch (Exception e)
+                    {
+                        // Mono's controls now and then throw inside their own layout or painting
+                        // when another thread has a message box open; the loop goes on, and a test
+                        // whose window broke fails on what it checks.
+                        Console.Error.WriteLine(e);
+                    }
+                }
             }) { IsBackground = true }.Start();
             made.WaitOne();
             return control;
@@ -59,6 +72,7 @@ namespace Wami.Tests
             if (sampleRoute) File.Copy(SampleRoute, Path.Combine(RouteManager.appDataDirectory, "Route-HarbourLine.txt"));
 
             var created = new ManualResetEvent(false);
+            if (uiThread == null) uiThread = StartUiThread();
             uiThread.BeginInvoke(new Action(() =>
             {
                 Main = new MainForm();
