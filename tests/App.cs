@@ -20,7 +20,6 @@ namespace Wami.Tests
         public static readonly string ConfigFolder = NewFolder();
         public readonly string Phone = NewFolder();
         public MainForm Main;
-        readonly ManualResetEvent closed = new ManualResetEvent(false);
 
         /// <summary>
         /// One UI thread with one message loop shows every test's window in turn, as the program
@@ -76,7 +75,6 @@ namespace Wami.Tests
             uiThread.BeginInvoke(new Action(() =>
             {
                 Main = new MainForm();
-                Main.FormClosed += delegate { closed.Set(); };
                 created.Set();
                 Main.Show();
             }));
@@ -227,7 +225,7 @@ namespace Wami.Tests
             // A message box shown on another thread keeps the main window from closing while it is
             // open, so the windows left are asked again until all of them have closed; the next
             // test starts only then.
-            for (int tries = 0; tries < 100 && !(closed.WaitOne(0) && OpenForms().Length == 0); tries++)
+            for (int tries = 0; tries < 100 && !(Main.IsDisposed && OpenForms().Length == 0); tries++)
             {
                 foreach (Form form in OpenForms().Reverse())
                 {
