@@ -29,7 +29,7 @@ namespace Wami.Tests
         /// North(n1) 5 Mid(m1 "Junction", m2) 10 South(s1 "Junction") 20 North again(n2), as
         /// groups North, Mid (special) and South (special); minutes between the points.
         /// </summary>
-        static Route NewRoute(string name)
+        internal static Route NewRoute(string name)
         {
             var route = new Route { Name = name };
             var north = new LocationGroup("North");
@@ -64,7 +64,7 @@ namespace Wami.Tests
         [Fact]
         public void RouteFilesAreSavedListedAndLoadedLinkedAgain()
         {
-            RouteManager.appDataDirectory = App.NewFolder();
+            RouteManager.appDataDirectory = Path.Combine(App.NewFolder(), "Routes");
             Route route = NewRoute("Coast / Line");
             RouteManager.SaveNew(route);
             RouteManager.SaveNew(route);
@@ -75,10 +75,18 @@ namespace Wami.Tests
             Assert.Equal(new[] { "North", "Mid", "South" }, loaded.LocationGroups.Select(g => g.Name));
             Assert.Equal("n2", loaded.Destination.Name);
             Assert.Equal(TimeSpan.FromMinutes(37), loaded.GetTimeTaken(loaded.Start, loaded.Destination));
-            Assert.Equal(new[] { "Mid", "Mid", "South" }, loaded.GetLocationGroupsAfter(loaded.Start).Select(g => g.Name));
+            Assert.Equal(new[] { "Mid", "South", "North" }, loaded.GetLocationGroupsAfter(loaded.Start).Select(g => g.Name));
 
             RouteManager.LoadAllRoutes();
             Assert.Equal(2, RouteManager.Routes.Count());
+
+            // A place visited twice keeps both its points.
+            Route loop = new Route { Name = "Loop" };
+            var group = new LocationGroup("G");
+            loop.Associate(group);
+            Location a = loop.Associate(group, "a");
+            foreach (Location location in new[] { a, loop.Associate(group, "b"), a }) loop.AddNextRoutePoint(location, TimeSpan.FromMinutes(1));
+            Assert.Equal(new[] { "a", "b", "a" }, SavedAndLoaded(loop).RoutePoints.Select(p => p.Location.Name));
         }
 
         [Fact]
@@ -130,7 +138,7 @@ namespace Wami.Tests
             Assert.False(tracker.CanCalculateTimeSpan());
 
             notifier.Report("n1", "");
-            Assert.Equal(new[] { "Mid", "South" }, locations[1].LocationGroupsAfter.Select(g => g.Name));
+            Assert.Equal(new[] { "Mid", "South", "North" }, locations[1].LocationGroupsAfter.Select(g => g.Name));
             Assert.Equal("Mid", locations[1].NextSignificantLocationGroup.Name);
             Assert.Equal(new TimeChangedEventArgs(TimeSpan.FromMinutes(37), TimeSpan.FromMinutes(6)), times[0]);
 

@@ -82,6 +82,12 @@ namespace Wami.Tests
                 App.WaitFor(() => app.Text(app.Main, "locationGroupLabel") == "Oakfield");
                 Assert.Equal("30m", app.Text(app.Main, "destinationTimeSpanLabel"));
                 Assert.False(app.Ui(() => groups.Visible));
+
+                // Chosen again in the same cell, the route is told where the phone is.
+                app.Click(app.Main, "Options", "Select Route");
+                app.ChooseFirstRoute();
+                App.WaitFor(() => app.Ui(() => !App.OpenForms().OfType<RouteSelectorForm>().Any()));
+                Assert.Equal("30m", App.WaitFor(() => app.Text(app.Main, "destinationTimeSpanLabel") == "30m" ? "30m" : null));
             }
         }
     

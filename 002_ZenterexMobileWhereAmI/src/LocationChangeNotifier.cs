@@ -92,6 +92,11 @@ namespace Zenterex.Mobile.WhereAmI
         /// Written on the RIL callback thread and read after cellTowerDataReturned is signalled.
         /// </summary>
         string currentCellId = "";
+        /// <summary>
+        /// Kept for the notifier's life, so the collector cannot free the delegate that the radio
+        /// layer calls back.
+        /// </summary>
+        RILRESULTCALLBACK resultCallback;
 
         private SystemState cellBroadcastChanged;
 
@@ -112,6 +117,11 @@ namespace Zenterex.Mobile.WhereAmI
         Timer minuteTimer;
 
         #endregion
+
+        public LocationChangeNotifier()
+        {
+            resultCallback = RILResultCallback;
+        }
 
         #region Static methods
 
@@ -139,11 +149,13 @@ namespace Zenterex.Mobile.WhereAmI
         #region Public interface
 
         /// <summary>
-        /// The timer starts every call, including repeated ones. The cell broadcast subscription is
-        /// created only once.
+        /// The timer restarts on every call, including repeated ones, and the current place is
+        /// raised again for a new listener. The cell broadcast subscription is created only once.
         /// </summary>
         public void Initialize()
         {
+            if (minuteTimer != null) minuteTimer.Dispose();
+            currentCellId = "";
             minuteTimer = new Timer(PeriodicLocationWatch, null, TimeSpan.Zero, TimeSpan.FromMinutes(1.0));
 
             TryRaiseLocationChanged(SystemState.PhoneCellBroadcast);
@@ -204,7 +216,7 @@ namespace Zenterex.Mobile.WhereAmI
             try
             {
                 // The result callback receives the data, and no notify callback is registered.
-                IntPtr hr = RIL_Initialize(1, RILResultCallback, null, 0, 0, out lphRil);
+                IntPtr hr = RIL_Initialize(1, resultCallback, null, 0, 0, out lphRil);
 
                 // A nonzero result or no handle means there is no tower id, given as an empty
                 // string.
@@ -276,6 +288,7 @@ namespace Zenterex.Mobile.WhereAmI
                 cellBroadcastChanged.Dispose();
             }
             if (minuteTimer != null) minuteTimer.Dispose();
+            currentCellId = "";
         }
 
         #endregion

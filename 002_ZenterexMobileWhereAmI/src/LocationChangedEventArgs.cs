@@ -60,7 +60,7 @@ namespace Zenterex.Mobile.WhereAmI
             else
             {
                 // This is true only when both sequences are null.
-                locationGroupsAfterEquals = otherEventArgs.locationGroupsAfter == null;
+                locationGroupsAfterEquals = locationGroupsAfter == null && otherEventArgs.locationGroupsAfter == null;
             }
 
             return this.location == otherEventArgs.location &&

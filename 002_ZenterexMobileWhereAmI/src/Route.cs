@@ -70,11 +70,16 @@ namespace Zenterex.Mobile.WhereAmI
 
         /// <summary>
         /// The setter only parks the array, and the chain is built later by FixupRoutePoints. The
-        /// getter reads a Dictionary, so its order is not guaranteed to be route order.
+        /// getter walks the chain, so every point comes in route order.
         /// </summary>
         public RoutePoint[] RoutePoints
         {
-            get { return locationRoutePointMap.Values.ToArray(); }
+            get
+            {
+                List<RoutePoint> points = new List<RoutePoint>();
+                for (RoutePoint point = startingPoint; point != null; point = point.Next) points.Add(point);
+                return points.ToArray();
+            }
             set { this.deserializedRoutePoints = value; }
         }
 
@@ -148,9 +153,8 @@ namespace Zenterex.Mobile.WhereAmI
         }
 
         /// <summary>
-        /// A group is returned once for every point in it, not once per group. The comparison is
-        /// always against the starting group, so a group left and later re-entered comes back
-        /// again.
+        /// A group is returned once for each run of its points in a row, so a group left and later
+        /// re-entered comes back again.
         /// </summary>
         public IEnumerable<LocationGroup> GetLocationGroupsAfter(Location lastKnownLocation)
         {
@@ -161,6 +165,7 @@ namespace Zenterex.Mobile.WhereAmI
                 LocationGroup currentGroup = routePoint.Location.LocationGroup;
                 if (lastFoundGroup != currentGroup)
                 {
+                    lastFoundGroup = currentGroup;
                     yield return currentGroup;
                 }
                 routePoint = routePoint.Next;

@@ -65,6 +65,11 @@ namespace Zenterex.Mobile.WhereAmI
         /// </summary>
         public static void SaveNew(Route route)
         {
+            if (!Directory.Exists(appDataDirectory))
+            {
+                Directory.CreateDirectory(appDataDirectory);
+            }
+
             string routeFileName = CreateRouteFileName(route);
             if (File.Exists(routeFileName))
             {
