@@ -92,6 +92,28 @@ namespace Wami.Tests
         }
     
         [Fact]
+        public void TheFirstGroupAheadShowsUnknownOnceNoSpecialGroupIsLeft()
+        {
+            using (var app = new App(sampleRoute: false))
+            {
+                app.Close(app.MessageBox("No routes available"));
+                App.WaitFor(() => app.Ui(() => !App.OpenForms().OfType<RouteSelectorForm>().Any()));
+                RouteManager.SaveNew(ModelTests.NewRoute("Loop"));
+                app.Write("cellbroadcast", "n1");
+                app.Click(app.Main, "Options", "Select Route");
+                app.ChooseFirstRoute();
+                App.WaitFor(() => app.Text(app.Main, "locationGroupLabel") == "North");
+                Assert.Equal("Mid", app.Ui(() => app.Control<ComboBox>(app.Main, "locationGroupsComboBox").Text));
+                Assert.EndsWith("(6m)", app.Text(app.Main, "locationGroupETALabel"));
+
+                // Back in the same group with nothing special ahead, the selector is kept.
+                app.Write("cellbroadcast", "n2");
+                App.WaitFor(() => app.Text(app.Main, "locationLabel") == "n2");
+                Assert.Equal("<Unknown>", App.WaitFor(() => app.Text(app.Main, "locationGroupETALabel") == "<Unknown>" ? "<Unknown>" : null));
+            }
+        }
+
+        [Fact]
         public void AutoSMSRepliesToAListedContactSendingTheConfiguredText()
         {
             using (var app = new App())

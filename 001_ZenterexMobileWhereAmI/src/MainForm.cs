@@ -172,11 +172,11 @@ namespace Zenterex.Mobile.WhereAmI
                 return;
 
             // When the first item is the special entry, the label follows the tracker's own
-            // next-significant-group time rather than a per-group lookup; Value throws if that
-            // time is null.
+            // next-significant-group time rather than a per-group lookup; a null time shows as
+            // unknown.
             if (locationGroupsComboBox.SelectedIndex == 0 && ((LocationGroup)locationGroupsComboBox.Items[0]).IsSpecial)
             {
-                ShowETA(locationGroupETALabel, e.TimeToNextSignificantLocationGroup.Value, true);
+                ShowETA(locationGroupETALabel, e.TimeToNextSignificantLocationGroup, true);
             }
             else
             {
@@ -283,10 +283,9 @@ namespace Zenterex.Mobile.WhereAmI
 
         private void locationGroupsComboBox_SelectedIndexChanged(object sender, EventArgs e)
         {
-            // SelectedIndex is -1 after Items.Clear, which makes this indexer throw if the event
-            // fires then.
-            LocationGroup locationGroup = (LocationGroup)locationGroupsComboBox.Items[locationGroupsComboBox.SelectedIndex];
-            if (routeTracker.CanCalculateTimeSpan())
+            // Nothing is selected after Items.Clear, so the event can fire with no group.
+            LocationGroup locationGroup = locationGroupsComboBox.SelectedItem as LocationGroup;
+            if (locationGroup != null && routeTracker.CanCalculateTimeSpan())
             {
                 var timeSpan = routeTracker.GetTimeSpanFor(locationGroup);
                 ShowETA(locationGroupETALabel, timeSpan, true);
@@ -315,9 +314,7 @@ namespace Zenterex.Mobile.WhereAmI
                     format = "dd MMM " + format; // to show date, need this format
                 }
 
-                // Now is read a second time here, so across a minute boundary the shown time can
-                // differ from the target used to pick the format.
-                label.Text = DateTime.Now.Add(timeSpan.Value).ToString(format, CultureInfo.CurrentCulture) + (showTimeSpan ? " (" + GetFormattedTimeSpan(timeSpan.Value) + ")" : "");
+                label.Text = target.ToString(format, CultureInfo.CurrentCulture) + (showTimeSpan ? " (" + GetFormattedTimeSpan(timeSpan.Value) + ")" : "");
             }
         }
 
@@ -412,7 +409,9 @@ namespace Zenterex.Mobile.WhereAmI
         private void MainForm_Load(object sender, EventArgs e)
         {
             // The route picker opens straight away because nothing can be tracked without a route.
-            this.SelectRoute();
+            // It is posted so that it opens once loading is done: until then Invoke from the
+            // route-loading thread does not reach the UI thread.
+            this.BeginInvoke(new Action(SelectRoute));
         }
     }
 
