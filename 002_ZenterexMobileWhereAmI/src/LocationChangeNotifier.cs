@@ -288,7 +288,6 @@ namespace Zenterex.Mobile.WhereAmI
                 cellBroadcastChanged.Dispose();
             }
             if (minuteTimer != null) minuteTimer.Dispose();
-            currentCellId = "";
         }
 
         #endregion
