@@ -15,7 +15,7 @@ namespace Zenterex.Mobile.WhereAmI
 		private TextBox contactsListTextBox;
 		private Panel topPanel;
 		private TextBox configuredMessageTextBox;
-		private Label label1;
+		private Label messageTextLabel;
 		private LinkLabel changeContactsLabel;
 		
 		private System.ComponentModel.IContainer components = null;
@@ -37,7 +37,7 @@ namespace Zenterex.Mobile.WhereAmI
 			this.enableCheckBox = new System.Windows.Forms.CheckBox();
 			this.bottomPanel = new System.Windows.Forms.Panel();
 			this.topPanel = new System.Windows.Forms.Panel();
-			this.label1 = new System.Windows.Forms.Label();
+			this.messageTextLabel = new System.Windows.Forms.Label();
 			this.configuredMessageTextBox = new System.Windows.Forms.TextBox();
 			this.contactsListTextBox = new System.Windows.Forms.TextBox();
 			this.changeContactsLabel = new System.Windows.Forms.LinkLabel();
@@ -80,7 +80,7 @@ namespace Zenterex.Mobile.WhereAmI
 			// 
 			// topPanel
 			// 
-			this.topPanel.Controls.Add(this.label1);
+			this.topPanel.Controls.Add(this.messageTextLabel);
 			this.topPanel.Controls.Add(this.enableCheckBox);
 			this.topPanel.Controls.Add(this.configuredMessageTextBox);
 			this.topPanel.Dock = System.Windows.Forms.DockStyle.Top;
@@ -88,13 +88,13 @@ namespace Zenterex.Mobile.WhereAmI
 			this.topPanel.Name = "topPanel";
 			this.topPanel.Size = new System.Drawing.Size(240, 91);
 			// 
-			// label1
+			// messageTextLabel
 			// 
-			this.label1.Dock = System.Windows.Forms.DockStyle.Fill;
-			this.label1.Location = new System.Drawing.Point(0, 30);
-			this.label1.Name = "label1";
-			this.label1.Size = new System.Drawing.Size(240, 31);
-			this.label1.Text = "Message text expected:";
+			this.messageTextLabel.Dock = System.Windows.Forms.DockStyle.Fill;
+			this.messageTextLabel.Location = new System.Drawing.Point(0, 30);
+			this.messageTextLabel.Name = "messageTextLabel";
+			this.messageTextLabel.Size = new System.Drawing.Size(240, 31);
+			this.messageTextLabel.Text = "Message text expected:";
 			// 
 			// configuredMessageTextBox
 			// 

@@ -192,9 +192,9 @@ namespace Zenterex.Mobile.WhereAmI
             }
         }
 
-        private void RaiseLocationChanged(string p, string cellId)
+        private void RaiseLocationChanged(string location, string cellId)
         {
-            if (locationChanged != null) locationChanged(this, new LocationChangeNotificationEventArgs(p, cellId));
+            if (locationChanged != null) locationChanged(this, new LocationChangeNotificationEventArgs(location, cellId));
         }
 
         /// <summary>

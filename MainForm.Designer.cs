@@ -34,7 +34,7 @@ namespace Zenterex.Mobile.WhereAmI
         private void InitializeComponent()
 		{
             this.mainMenu = new System.Windows.Forms.MainMenu();
-            this.menuItem1 = new System.Windows.Forms.MenuItem();
+            this.optionsMenuItem = new System.Windows.Forms.MenuItem();
             this.selectRouteMenuItem = new System.Windows.Forms.MenuItem();
             this.autoSMSMenuItem = new System.Windows.Forms.MenuItem();
             this.playSoundMenuItem = new System.Windows.Forms.MenuItem();
@@ -60,16 +60,16 @@ namespace Zenterex.Mobile.WhereAmI
             // 
             // mainMenu
             // 
-            this.mainMenu.MenuItems.Add(this.menuItem1);
+            this.mainMenu.MenuItems.Add(this.optionsMenuItem);
             this.mainMenu.MenuItems.Add(this.closeMenuItem);
             // 
-            // menuItem1
+            // optionsMenuItem
             // 
-            this.menuItem1.MenuItems.Add(this.selectRouteMenuItem);
-            this.menuItem1.MenuItems.Add(this.autoSMSMenuItem);
-            this.menuItem1.MenuItems.Add(this.playSoundMenuItem);
-            this.menuItem1.MenuItems.Add(this.aboutMenuItem);
-            this.menuItem1.Text = "Options";
+            this.optionsMenuItem.MenuItems.Add(this.selectRouteMenuItem);
+            this.optionsMenuItem.MenuItems.Add(this.autoSMSMenuItem);
+            this.optionsMenuItem.MenuItems.Add(this.playSoundMenuItem);
+            this.optionsMenuItem.MenuItems.Add(this.aboutMenuItem);
+            this.optionsMenuItem.Text = "Options";
             // 
             // selectRouteMenuItem
             // 
@@ -240,7 +240,7 @@ namespace Zenterex.Mobile.WhereAmI
         #endregion
 
         private System.Windows.Forms.MainMenu mainMenu;
-        private System.Windows.Forms.MenuItem menuItem1;
+        private System.Windows.Forms.MenuItem optionsMenuItem;
         private System.Windows.Forms.Label locationLabel;
         private System.Windows.Forms.Label locationGroupLabel;
         private System.Windows.Forms.MenuItem selectRouteMenuItem;
@@ -302,17 +302,17 @@ namespace Zenterex.Mobile.WhereAmI
         }
 
         // called when the settings change or when the route changes
-        private void ConfigureWatcherFromSettings(Settings s)
+        private void ConfigureWatcherFromSettings(Settings settings)
         {
-            if (s.PlaySoundsOnEvents)
+            if (settings.PlaySoundsOnEvents)
             {
                 watcher.Initialize(routeTracker);
-                if (!String.IsNullOrEmpty(s.SoundPlayLocationGroupName))
-                    watcher.AddSingleShotActionForLocationChange(locationGroup => locationGroup.Name == s.SoundPlayLocationGroupName, () => PlaySound(s.SoundFilePath));
+                if (!String.IsNullOrEmpty(settings.SoundPlayLocationGroupName))
+                    watcher.AddSingleShotActionForLocationChange(locationGroup => locationGroup.Name == settings.SoundPlayLocationGroupName, () => PlaySound(settings.SoundFilePath));
 
-                var timeSpanToDestinationConfiguration = s.TimeSpanToDestination;
+                var timeSpanToDestinationConfiguration = settings.TimeSpanToDestination;
                 if (timeSpanToDestinationConfiguration != TimeSpan.Zero)
-                    watcher.AddSingleShotActionForETA(liveTimeSpanToDestination => liveTimeSpanToDestination <= timeSpanToDestinationConfiguration, () => PlaySound(s.SoundFilePath));
+                    watcher.AddSingleShotActionForETA(liveTimeSpanToDestination => liveTimeSpanToDestination <= timeSpanToDestinationConfiguration, () => PlaySound(settings.SoundFilePath));
             }
             else
             {
@@ -342,24 +342,24 @@ namespace Zenterex.Mobile.WhereAmI
 
             using (var soundConfig = new SoundConfigureForm())
             {
-                var s = Settings.Load();
+                var settings = Settings.Load();
 
-                soundConfig.SoundNotificationsEnabled = s.PlaySoundsOnEvents;
-                soundConfig.SoundFileName = s.SoundFilePath;
-                soundConfig.LocationGroupName = s.SoundPlayLocationGroupName;
+                soundConfig.SoundNotificationsEnabled = settings.PlaySoundsOnEvents;
+                soundConfig.SoundFileName = settings.SoundFilePath;
+                soundConfig.LocationGroupName = settings.SoundPlayLocationGroupName;
                 soundConfig.LocationGroups = routeTracker.LocationGroups;
-                soundConfig.TimeSpanToDestination = s.TimeSpanToDestination;
+                soundConfig.TimeSpanToDestination = settings.TimeSpanToDestination;
 
                 if (soundConfig.ShowDialog() == DialogResult.OK)
                 {
-                    s.PlaySoundsOnEvents = soundConfig.SoundNotificationsEnabled;
-                    s.SoundFilePath = soundConfig.SoundFileName;
-                    s.SoundPlayLocationGroupName = soundConfig.LocationGroupName;
-                    s.TimeSpanToDestination = soundConfig.TimeSpanToDestination;
+                    settings.PlaySoundsOnEvents = soundConfig.SoundNotificationsEnabled;
+                    settings.SoundFilePath = soundConfig.SoundFileName;
+                    settings.SoundPlayLocationGroupName = soundConfig.LocationGroupName;
+                    settings.TimeSpanToDestination = soundConfig.TimeSpanToDestination;
 
-                    s.Save();
+                    settings.Save();
 
-                    ConfigureWatcherFromSettings(s);
+                    ConfigureWatcherFromSettings(settings);
                 }
             }
         }

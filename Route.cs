@@ -143,7 +143,7 @@ namespace Zenterex.Mobile.WhereAmI
         /// </summary>
         public LocationGroup GetNextMajorLocationGroup(Location lastKnownLocation)
         {
-            RoutePoint routepoint = ForeachRoutePoint(lastKnownLocation, delegate(Location location)
+            RoutePoint routepoint = FindRoutePoint(lastKnownLocation, delegate(Location location)
             {
                 return location.LocationGroup != lastKnownLocation.LocationGroup &&
                         location.LocationGroup.IsSpecial;
@@ -172,7 +172,7 @@ namespace Zenterex.Mobile.WhereAmI
             }
         }
 
-        private RoutePoint ForeachRoutePoint(Location start, Predicate<Location> predicate)
+        private RoutePoint FindRoutePoint(Location start, Predicate<Location> predicate)
         {
             for (RoutePoint currentPoint = locationRoutePointMap[start];
                 currentPoint != null;
@@ -378,7 +378,7 @@ namespace Zenterex.Mobile.WhereAmI
             }
 
             List<Location> forTheSameLocationGroup =
-                locationCandidates.FindAll(locationArg => locationArg.LocationGroup == lastKnownLocation.LocationGroup);
+                locationCandidates.FindAll(candidate => candidate.LocationGroup == lastKnownLocation.LocationGroup);
             if (forTheSameLocationGroup.Count() == 1)
             {
                 location = forTheSameLocationGroup[0];
@@ -387,17 +387,17 @@ namespace Zenterex.Mobile.WhereAmI
 
             Location closestLocation = null;
             int closestDistance = int.MaxValue;
-            foreach (Location locationArg in locationCandidates)
+            foreach (Location candidate in locationCandidates)
             {
                 RoutePoint lastKnownLocationPoint = locationRoutePointMap[lastKnownLocation];
-                RoutePoint closestLocationPoint = locationRoutePointMap[locationArg];
-                int currentDistance = closestLocationPoint.RelativeIndexInRoute - lastKnownLocationPoint.RelativeIndexInRoute;
+                RoutePoint candidatePoint = locationRoutePointMap[candidate];
+                int currentDistance = candidatePoint.RelativeIndexInRoute - lastKnownLocationPoint.RelativeIndexInRoute;
                 // A negative distance means the candidate is behind, so it is skipped.
                 if (currentDistance < 0) continue; // the point is to the back of the train
 
                 if (currentDistance < closestDistance)
                 {
-                    closestLocation = closestLocationPoint.Location;
+                    closestLocation = candidatePoint.Location;
                     closestDistance = currentDistance;
                 }
             }

@@ -48,7 +48,7 @@ namespace Zenterex.Mobile.WhereAmI
             get { return routesList.SelectedIndices.Count > 0 ? routesList.Items[routesList.SelectedIndices[0]].Text : null; }            
         }
 
-        private void routesComboBox_SelectedIndexChanged(object sender, EventArgs e)
+        private void routesList_SelectedIndexChanged(object sender, EventArgs e)
         {
 
         }
