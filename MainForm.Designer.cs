@@ -29,8 +29,6 @@ namespace Zenterex.Mobile.WhereAmI
 		/// Required method for Designer support - do not modify
 		/// the contents of this method with the code editor.
 		/// </summary>
-        
-        #region comments
         private void InitializeComponent()
 		{
             this.mainMenu = new System.Windows.Forms.MainMenu();
@@ -237,7 +235,6 @@ namespace Zenterex.Mobile.WhereAmI
 
 		}
 		#endregion
-        #endregion
 
         private System.Windows.Forms.MainMenu mainMenu;
         private System.Windows.Forms.MenuItem optionsMenuItem;
