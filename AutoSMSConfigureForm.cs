@@ -68,8 +68,7 @@ namespace Zenterex.Mobile.WhereAmI
 			{
 				// Splitting on CR and LF separately leaves empty pieces, which are dropped: "555"
 				// CR LF "666" CR LF gives 555 and 666. Hand-typed lines count too.
-				var users = contactsListTextBox.Text.Split(new char[] { '\r', '\n' });
-				return users.Where(x => !string.IsNullOrEmpty(x)).ToArray();
+				return contactsListTextBox.Text.Split(new char[] { '\r', '\n' }).Where(x => !string.IsNullOrEmpty(x)).ToArray();
 			}
 		}
 

@@ -62,15 +62,13 @@ namespace Zenterex.Mobile.WhereAmI
 
         void tracker_TimeChanged(object sender, TimeChangedEventArgs e)
         {
-            TimeSpan eta = e.TimeToDestination;
-            ExecuteOneShotActions(eta, actionsForTimeToDestinationChanges);
+            ExecuteOneShotActions(e.TimeToDestination, actionsForTimeToDestinationChanges);
         }
 
         void tracker_LocationChanged(object sender, LocationChangedEventArgs e)
         {
-            Location location = e.Location;
             // Group actions run only for recognized locations.
-            if (location.IsRecognized)
+            if (e.Location.IsRecognized)
             {
                 ExecuteOneShotActions(e.Location.LocationGroup, actionsForLocationGroupChanges);
             }

@@ -134,8 +134,7 @@ namespace Zenterex.Mobile.WhereAmI
             {
                 using (RegistryKey CellBroadcast = Registry.CurrentUser.OpenSubKey(@"ControlPanel\CellBroadcast"))
                 {
-                    bool enabled = ((int)CellBroadcast.GetValue("Enable") == 1);
-                    return enabled;
+                    return (int)CellBroadcast.GetValue("Enable") == 1;
                 }
             }
             catch (Exception)
@@ -265,7 +264,7 @@ namespace Zenterex.Mobile.WhereAmI
 
                 // Fills the class's fields from the native structure in declaration order, so the
                 // field order must match the native layout.
-                System.Runtime.InteropServices.Marshal.PtrToStructure(lpData, cellTower);
+                Marshal.PtrToStructure(lpData, cellTower);
                 // The id has the form "cell_area". For example, cell 1234 in area 56 gives
                 // "1234_56".
                 this.currentCellId = cellTower.dwCellID + "_" + cellTower.dwLocationAreaCode;

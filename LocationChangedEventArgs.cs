@@ -65,7 +65,7 @@ namespace Zenterex.Mobile.WhereAmI
 
             return this.location == otherEventArgs.location &&
                 this.nextSignificantLocationGroup == otherEventArgs.nextSignificantLocationGroup &&
-                locationGroupsAfterEquals != false &&
+                locationGroupsAfterEquals &&
                 this.lastKnownLocation == otherEventArgs.lastKnownLocation;
         }
 

@@ -27,7 +27,7 @@ namespace Zenterex.Mobile.WhereAmI
             notificationManager = new NotificationManager(Microsoft.WindowsMobile.Status.SystemState.OwnerName, smsHandler, smsHandler);
             notificationManager.Disable();
 
-            watcher = new Zenterex.Mobile.WhereAmI.LocationAndETAWatcher();
+            watcher = new LocationAndETAWatcher();
 
             HookupSoundPlayFormToSoundPlayer();
         }
@@ -69,8 +69,7 @@ namespace Zenterex.Mobile.WhereAmI
                     lastKnownLocationLabel.Text = locationGroupLabel.Text = destinationTimeSpanLabel.Text = locationGroupETALabel.Text = string.Empty;
                     ClearLocationGroupsUI();
 
-                    var routeName = routeSelector.SelectedRoute;
-                    ThreadPool.QueueUserWorkItem(new WaitCallback(AsyncLoadRoute), routeName);
+                    ThreadPool.QueueUserWorkItem(new WaitCallback(AsyncLoadRoute), routeSelector.SelectedRoute);
 
                     ShowLoading();
                 }

@@ -178,8 +178,7 @@ namespace Zenterex.Mobile.WhereAmI
                 currentPoint != null;
                 currentPoint = currentPoint.Next)
             {
-                Location currentLocation = currentPoint.Location;
-                if (predicate(currentLocation))
+                if (predicate(currentPoint.Location))
                 {
                     return currentPoint;
                 }
@@ -189,8 +188,7 @@ namespace Zenterex.Mobile.WhereAmI
 
         public void AddNextRoutePoint(Location location, TimeSpan timeToTravelFromPreviousRoutePoint)
         {
-            RoutePoint routePoint = new RoutePoint(location, timeToTravelFromPreviousRoutePoint);
-            AddNextRoutePoint(routePoint);
+            AddNextRoutePoint(new RoutePoint(location, timeToTravelFromPreviousRoutePoint));
         }
 
         /// <summary>

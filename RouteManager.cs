@@ -42,8 +42,7 @@ namespace Zenterex.Mobile.WhereAmI
 
             foreach (Route route in routes)
             {
-                string routeFileName = CreateRouteFileName(route);
-                Save(route, routeFileName);
+                Save(route, CreateRouteFileName(route));
             }
         }
 
@@ -110,8 +109,7 @@ namespace Zenterex.Mobile.WhereAmI
                 {
                     // The name keeps the "Route-" prefix, so LoadRouteByName gets back the same
                     // file.
-                    string name = Path.GetFileNameWithoutExtension(routeFile);
-                    yield return name;
+                    yield return Path.GetFileNameWithoutExtension(routeFile);
                 }
             }
         }
@@ -165,9 +163,8 @@ namespace Zenterex.Mobile.WhereAmI
         /// </summary>
         static string CreateRouteFileName(Route route)
         {
-            string routeFileName = Path.Combine(appDataDirectory, string.Format(CultureInfo.InvariantCulture,
+            return Path.Combine(appDataDirectory, string.Format(CultureInfo.InvariantCulture,
                 "Route-{0}.txt", Sanitize(route.Name)));
-            return routeFileName;
         }
         #endregion
     }
